@@ -1,0 +1,13 @@
+using System;
+using UnityEngine;
+
+
+public class Random : MonoBehaviour
+{
+	public int RandomNumber()
+	{
+		// Upper bound is exclusive, so results run from 0 to 9999.
+		int MainRandom = UnityEngine.Random.Range(0, 10000);
+		return MainRandom;
+	}
+}
