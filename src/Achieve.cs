@@ -23,7 +23,7 @@ public class Achieve : MonoBehaviour
     public Slider economySlider;
     public Text economySliderText;
     public int continentCount;
-    public string[] continentText = new string[6];
+    public string[] continentText = new string[14];
     public int trainingCount;
     public int training;
     public int[] trainingAchieve = new int[8];

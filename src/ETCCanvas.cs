@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class ETCCanvas : MonoBehaviour {
 
-    public GameObject[] etcObject = new GameObject[11];
+    public GameObject[] etcObject = new GameObject[13];
 
     public void CloseEtc() {
         for(int i = 0; i < 13; i++) {

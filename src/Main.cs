@@ -21,7 +21,7 @@ public class Main : MonoBehaviour
     public int continentAchieve;
     public double autoGold;
     public double autoGold_Base;
-    public float[] systemEconomy = new float[4];
+    public float[] systemEconomy = new float[5];
     public double heroEconomy;
     public double heroSkillEffect = 1.0f;
     public double medal;

@@ -46,8 +46,8 @@ public class Map : MonoBehaviour {
 	private int cost;
 	public Text costText;
 
-	public double[] infraCost = new double[104];
-	public bool[] infrastructure = new bool[416];
+	public double[] infraCost = new double[216];
+	public bool[] infrastructure = new bool[864];
 
 	/// <summary>
 	/// Language list entries 225–276 fill country[0..51] and 277–380 fill region[0..103]. Both

@@ -16,7 +16,7 @@ public class Story : MonoBehaviour
     public int storyCount;
 
     public Sprite[] cutScene = new Sprite[7];
-    public GameObject[] speechBubble = new GameObject[9];
+    public GameObject[] speechBubble = new GameObject[10];
 
     public GameObject EndingButton1;
     public GameObject EndingButton2;

@@ -54,7 +54,7 @@ public class War : MonoBehaviour
 
     public bool victory;              //true:승리 false:패배
 
-    public double[] systemInducedPow = new double[2]; // [0] 시스템 조작 효과, [1] 시스템 분탕 효과 [2] 우라늄 워드 효과
+    public double[] systemInducedPow = new double[3]; // [0] 시스템 조작 효과, [1] 시스템 분탕 효과 [2] 우라늄 워드 효과
 
     public double battleTime;        //상수실험 도출시간값
     public double battleTime1;
