@@ -2,7 +2,7 @@ using System.Collections;
 using UnityEngine;
 
 public class BundleLoad : MonoBehaviour {
-    private string bundleURL = "http://203.0.113.10/appicon";
+    private string bundleURL = Link.serverAddress + "appicon";
     private int version;
 
     public string savedGameName;

@@ -36,7 +36,7 @@ public class Calculator : MonoBehaviour {
             if (number < 10)
             {
                 number = System.Math.Truncate(number * 10);   //decimal point 1st only
-                number *= 0.1;
+                number /= 10;
             }
             else
             {
@@ -54,7 +54,7 @@ public class Calculator : MonoBehaviour {
             if (number < 10)
             {
                 number = System.Math.Truncate(number * 10);   //decimal point 1st only
-                number *= 0.1;
+                number /= 10;
             }
             else
             {

@@ -4,6 +4,18 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
+/// 지원 언어. 순서가 중요하다: Main.NextApps는 한국어를 0으로 본다.
+/// </summary>
+public enum E_Country
+{
+    한국어,
+    영어,
+    일본어,
+    중국어,
+    중국어2
+}
+
+/// <summary>
 /// One text table per supported language, filled from the bundled Language XML in Awake.
 /// </summary>
 [Serializable]

@@ -1,0 +1,1 @@
+{"GameName": "Tiny Fleet Tactics", "GameLink": "details?id=com.example.tinyfleet"}
