@@ -14,6 +14,7 @@ public static class Program
     public static void Main(string[] args)
     {
         Scene.Build(server: args.Length > 0 ? args[0] : null);
+        Engine.Run(0);
         Thread reader = new Thread(() => { string line; while ((line = Console.ReadLine()) != null) lines.Add(line); lines.CompleteAdding(); }) { IsBackground = true };
         reader.Start();
         while (!Engine.QuitRequested)
@@ -77,7 +78,7 @@ public static class Program
         switch (v)
         {
             case null: return "null";
-            case Text t: return "\"" + t.text + "\"";
+            case Text t: return "\"" + t.text + "\"" + (t.font != null ? " (" + t.font.name + ")" : "");
             case GameObject go: return go.activeSelf ? "on" : "off";
             case Button b: return b.interactable ? "interactable" : "disabled";
             case Slider s: return s.value.ToString(CultureInfo.InvariantCulture);

@@ -178,7 +178,7 @@ public static class Scene
 
         // 두 계수가 모두 양수가 되는 전투 상수
         War war = Get<War>();
-        war.pow = 20; war.def = 2; war.accuracy = 0.8; war.attackSpeed = 1; war.stamina = 10;
+        war.pow = 20; war.def = 2; war.accuracy = 0.05; war.attackSpeed = 0.5; war.stamina = 10;
         SoldierAndWeapon saw = Get<SoldierAndWeapon>();
         for (int i = 0; i < 21; i++) saw.soldierPow[i] = 10 * (i + 1);
 
