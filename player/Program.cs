@@ -68,7 +68,7 @@ public static class Program
 
     static void Show(MonoBehaviour target)
     {
-        Console.WriteLine("[" + target.name + "]");
+        Console.WriteLine("[" + target.name + "] " + (target.gameObject.activeSelf ? "on" : "off"));
         foreach (FieldInfo f in target.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance).Where(f => f.DeclaringType.Assembly != typeof(MonoBehaviour).Assembly))
             Console.WriteLine("  " + f.Name + ": " + Format(f.GetValue(target)));
     }
