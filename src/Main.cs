@@ -140,9 +140,9 @@ public class Main : MonoBehaviour
         autoGold_Base = 0;
         int regionBossNumber;
 
-        // The boss index depends on continentAchieve. 2 gives 31, 7 maps directly to 103, and 6 or
-        // 8 and above use *16-9, so 8 gives 119.
-        if (continentAchieve < 6)
+        // The boss index depends on continentAchieve. 2 gives 31 and 6 gives 95, 7 maps directly to
+        // 103, and 8 and above use *16-9, so 8 gives 119.
+        if (continentAchieve <= 6)
         {
             regionBossNumber = (continentAchieve * 16 - 1);
         }
