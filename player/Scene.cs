@@ -204,10 +204,12 @@ public static class Scene
         {
             iu.maxCount = 100; iu.cost = Table(100, 10 * (iu.itemNumber + 1), 1.1);
             iu.effectPerLevel = iu.itemNumber == 5 || iu.itemNumber == 6 ? 0.002 : 0.01;
+            iu.purchasedButton10.gameObject.SetActive(false); iu.purchasedButton20.gameObject.SetActive(false);
         }
         foreach (ItemUpgradeBarracks iub in All<ItemUpgradeBarracks>())
         {
             iub.maxCount = 100; iub.cost = Table(100, 20, 1.1); iub.effectPerLevel = 0.005f;
+            iub.purchasedButton10.gameObject.SetActive(false); iub.purchasedButton20.gameObject.SetActive(false);
         }
         foreach (SystemUpgrade su in All<SystemUpgrade>())
         {

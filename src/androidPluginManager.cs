@@ -189,8 +189,8 @@ public class androidPluginManager : CloudStoreInterface
             {
                 PlayerPrefs.SetInt("systemUpgradeCount" + i, int.Parse(saveSplit[37 + i]));
             }
+            PlayerPrefs.SetInt("systemUpgradeCount" + 6, 0);
             PlayerPrefs.SetInt("systemUpgradeCount" + 7, 0);
-            PlayerPrefs.SetInt("systemUpgradeCount" + 8, 0);
 
             //영웅레벨
             for (int i = 0; i < 17; i++)
