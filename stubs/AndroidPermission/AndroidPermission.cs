@@ -8,18 +8,12 @@ using UnityEngine;
 public class CheckEventArgs
 {
     public string permission;
-    public int requestCode;
 }
 
-public class ErrorEventArgs
-{
-    public string message;
-}
+public class ErrorEventArgs { }
 
 public class ResultEventArgs
 {
-    public int requestCode;
-    public string[] granted;
     public string[] denined;
 }
 
@@ -39,7 +33,7 @@ public class AndroidPermission
 
     public void CheckPermission(string permission, int requestCode)
     {
-        CheckEventArgs args = new CheckEventArgs { permission = permission, requestCode = requestCode };
+        CheckEventArgs args = new CheckEventArgs { permission = permission };
         if (grantedPermissions.Contains(permission)) OnCheckAlreadyAction?.Invoke(args);
         else OnCheckNonExplainAction?.Invoke(args);
     }
@@ -55,12 +49,7 @@ public class AndroidPermission
     {
         Debug.Log("Permission dialog: " + string.Join(", ", permissions));
         foreach (string p in permissions) if (!Refused.Contains(p)) grantedPermissions.Add(p);
-        OnResultAction?.Invoke(new ResultEventArgs
-        {
-            requestCode = requestCode,
-            granted = permissions.Where(grantedPermissions.Contains).ToArray(),
-            denined = permissions.Where(Refused.Contains).ToArray(),
-        });
+        OnResultAction?.Invoke(new ResultEventArgs { denined = permissions.Where(Refused.Contains).ToArray() });
     }
 
     public void ShowDialog(string permission, int requestCode, string title, string message)

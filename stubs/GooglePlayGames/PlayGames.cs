@@ -109,17 +109,14 @@ namespace GooglePlayGames.BasicApi.SavedGame
         string Filename { get; }
     }
 
+    // 메타데이터(플레이 시간, 설명)는 저장 파일에 쓰지 않는다.
     public struct SavedGameMetadataUpdate
     {
-        public TimeSpan? PlayedTime;
-        public string Description;
-
         public class Builder
         {
-            SavedGameMetadataUpdate update;
-            public Builder WithUpdatedPlayedTime(TimeSpan playedTime) { update.PlayedTime = playedTime; return this; }
-            public Builder WithUpdatedDescription(string description) { update.Description = description; return this; }
-            public SavedGameMetadataUpdate Build() { return update; }
+            public Builder WithUpdatedPlayedTime(TimeSpan playedTime) { return this; }
+            public Builder WithUpdatedDescription(string description) { return this; }
+            public SavedGameMetadataUpdate Build() { return new SavedGameMetadataUpdate(); }
         }
     }
 

@@ -65,8 +65,6 @@ namespace UnityEngine
                 if (s.mb.gameObject.activeSelf) Awake(s);
         }
 
-        public static IEnumerable<MonoBehaviour> Scripts { get { foreach (Script s in scripts) yield return s.mb; } }
-
         internal static Object Find(Type type)
         {
             foreach (GameObject go in objects)
