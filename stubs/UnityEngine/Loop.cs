@@ -97,11 +97,17 @@ namespace UnityEngine
             Call(s.mb, "Awake");
         }
 
+        // 수명 주기 메서드는 타입마다 한 번만 찾는다 (매 프레임 부르므로).
+        static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
+
         static object Call(MonoBehaviour mb, string method)
         {
-            MethodInfo m = null;
-            for (Type t = mb.GetType(); m == null && t != null && t != typeof(MonoBehaviour); t = t.BaseType)
-                m = t.GetMethod(method, Flags | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
+            if (!methods.TryGetValue((mb.GetType(), method), out MethodInfo m))
+            {
+                for (Type t = mb.GetType(); m == null && t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+                    m = t.GetMethod(method, Flags | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
+                methods[(mb.GetType(), method)] = m;
+            }
             if (m == null) return null;
             try { return m.Invoke(mb, null); }
             catch (TargetInvocationException e) { LogException(e.InnerException); return null; }
