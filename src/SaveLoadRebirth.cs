@@ -55,6 +55,28 @@ public class SaveLoadRebirth : MonoBehaviour
         nih2.StartNewIcon();
     }
 
+    // 업적 : 다른 스크립트의 Start 가 업적 갱신으로 키를 덮어쓰기 전에 (Awake) 한 번, Load 에서 다시 읽는다
+    void Awake()
+    {
+        ReadAchieve();
+    }
+
+    void ReadAchieve()
+    {
+        achieve.fourthCityIndependence = Get("fourthCityIndependence");
+        achieve.economyCount = Get("achieveEconomyCount");
+        achieve.continentCount = Get("achieveContinentCount");
+        achieve.trainingCount = Get("achieveTrainingCount");
+        achieve.training = Get("achieveTraining");
+        achieve.promotionCount = Get("achievePromotionCount");
+        achieve.promotion = Get("achievePromotion");
+        achieve.firstPromotionCount = Get("achieveFirstPromotionCount");
+        achieve.firstPromotionFlag = Get("achieveFirstPromotionFlag") == 1;
+        achieve.independenceCityCount = Get("achieveIndependenceCityCount");
+        achieve.independenceCity = Get("achieveIndependenceCity");
+        main.continentAchieve = achieve.continentCount;
+    }
+
     public void Load()
     {
         double now = NowSeconds();
@@ -112,19 +134,7 @@ public class SaveLoadRebirth : MonoBehaviour
         heroStore.renewalCount = Get("renewalCount", 3);
         heroStore.renewalStartTime = Get("renewalStartTime");
 
-        // 업적
-        achieve.fourthCityIndependence = Get("fourthCityIndependence");
-        achieve.economyCount = Get("achieveEconomyCount");
-        achieve.continentCount = Get("achieveContinentCount");
-        achieve.trainingCount = Get("achieveTrainingCount");
-        achieve.training = Get("achieveTraining");
-        achieve.promotionCount = Get("achievePromotionCount");
-        achieve.promotion = Get("achievePromotion");
-        achieve.firstPromotionCount = Get("achieveFirstPromotionCount");
-        achieve.firstPromotionFlag = Get("achieveFirstPromotionFlag") == 1;
-        achieve.independenceCityCount = Get("achieveIndependenceCityCount");
-        achieve.independenceCity = Get("achieveIndependenceCity");
-        main.continentAchieve = achieve.continentCount;
+        ReadAchieve();
 
         // 스토리, 옵션, 그 밖의 값
         story.storyCount = Get("storyCount");

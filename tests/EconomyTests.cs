@@ -65,6 +65,12 @@ public class EconomyTests : GameTest
         int hero = Get<HeroItem>(0).heroCode;
         Get<HeroItem>(0).PurchasedHero_Dia(); Get<HeroStore>().PurchasedHero();
         Assert.Equal(hero, Get<EquipHero>(0).heroCode);
+        // 첫 대륙을 되찾아 대륙 보너스와 수입 업적을 받는다
+        for (int i = 0; i < 16; i++) { M.map.region[i].independence = true; PlayerPrefs.SetInt("independence" + i, 1); }
+        Achieve a = Get<Achieve>();
+        a.ContinentAchieve();
+        for (int i = 0; i < 10; i++) a.EconomyAchieve();
+        Assert.Equal((1, 4), (M.continentAchieve, a.economyCount));
         Engine.Run(1.1);
         double gold = M.gold, autoGold = M.autoGold; int diamond = M.diamond, pop = Pop(0, 4);
 
@@ -79,6 +85,10 @@ public class EconomyTests : GameTest
         Assert.Equal(autoGold, M.autoGold, 6);
         Assert.Equal(hero, Get<EquipHero>(0).heroCode);
         Assert.Equal(1, Get<HeroStore>().hero[hero].heroLevel);
+        a = Get<Achieve>();
+        Assert.Equal((1, 1, 4), (M.continentAchieve, a.continentCount, a.economyCount));
+        a.EconomyAchieve();
+        Assert.Equal(diamond, M.diamond);
     }
 
     [Fact]
