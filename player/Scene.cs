@@ -68,11 +68,18 @@ public static class Scene
         foreach (Change_Text ct in All<Change_Text>()) ct.gameObject.AddComponent<Text>();
         foreach (SoldierMoving sm in All<SoldierMoving>()) sm.gameObject.AddComponent<Animator>();
         Get<Tutorial>().gameObject.SetActive(false);
+        Get<PermissionPopup>().gameObject.SetActive(false);   // Show가 켜는 대화상자
 
         foreach (List<MonoBehaviour> list in scripts.Values)
             for (int n = 0; n < list.Count; n++)
                 foreach (FieldInfo f in Serialized(list[n].GetType()))
                     f.SetValue(list[n], Wire(list[n], n, f));
+
+        // 오버레이의 패널: 오버레이를 켜는 곳마다 보이는 패널 (나머지는 빈 오브젝트), 처음부터 열린 격자
+        Story story = Get<Story>(); Tutorial tutorial = Get<Tutorial>(); SoldierAndWeapon saw = Get<SoldierAndWeapon>(); Build build = Get<Build>();
+        new[] { Get<Main>().exit, story.story_obj, story.season2Story, tutorial.tutorial, tutorial.tutorial1,
+            Get<androidPluginManager>().untouchable.gameObject }.CopyTo(Get<ETCCanvas>().etcObject, 0);
+        foreach (GameObject grid in new[] { saw.soldierGrid, saw.weaponGrid, build.buildingGrid, build.infraGrid }) grid.SetActive(true);
 
         SetIndexes();
         Placeholders();

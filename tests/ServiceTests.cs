@@ -138,6 +138,7 @@ public class ServiceTests : GameTest
         finally { AndroidPermission.Refused.Clear(); }
 
         Start("ko-KR");
+        Assert.False(Get<PermissionPopup>().gameObject.activeSelf);
         Assert.DoesNotContain("Permission dialog", Output(Get<Main>().NextApps));
         Assert.True(Get<PermissionPopup>().gameObject.activeSelf);
         Assert.Contains("Permission dialog: android.permission.READ_PHONE_STATE", Output(Get<PermissionPopup>().Hide));

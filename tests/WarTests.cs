@@ -265,12 +265,13 @@ public class WarTests : GameTest
     {
         Start();
         ETCCanvas etc = Get<ETCCanvas>();
-        etc.etcObject[12].SetActive(true);
-        etc.CloseEtc();
-        Assert.False(etc.gameObject.activeSelf || Array.Exists(etc.etcObject, o => o.activeSelf));
         Input.PressKey(KeyCode.Escape);
         Engine.Frame();
         Assert.True(etc.gameObject.activeSelf && M.exit.activeSelf);
+        etc.CloseEtc();
+        Assert.False(etc.gameObject.activeSelf || M.exit.activeSelf);
+        Get<Tutorial>().gameObject.SetActive(true);
+        Assert.True(etc.gameObject.activeSelf && !M.exit.activeSelf);
         M.Quit();
         Assert.True(Engine.QuitRequested);
     }
@@ -302,6 +303,7 @@ public class WarTests : GameTest
     {
         RectTransform rt = panel.GetComponent<RectTransform>();
         float y = rt.offsetMin.y;
+        Assert.True(grid.activeSelf);
         click();
         Assert.False(grid.activeSelf);
         Assert.Equal(y + 100, rt.offsetMin.y); // the grid's 100 height
