@@ -179,7 +179,7 @@ public static class Scene
         map.country = Enumerable.Range(0, 62).Select(i => new Country { countryName = "Space " + i }).ToArray();
         map.region = Enumerable.Range(0, 216).Select(i => new Region
         {
-            regionName = "Sector " + i, economy = 10 * Math.Pow(1.5, i), enemyDefensivePow = 20 * Math.Pow(1.6, i),
+            regionName = "Sector " + i, economy = 10 * Math.Pow(1.5, i), enemyDefensivePow = 20 * Math.Pow(i + 1, 1.5) * Math.Pow(1.05, i),
         }).ToArray();
         map.infraCost = Table(216, 50, 1.5);
 

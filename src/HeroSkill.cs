@@ -239,8 +239,8 @@ public class HeroSkill : MonoBehaviour {
 
             yield return new WaitForSeconds(20f);
             heroSkillOn.gameObject.SetActive(false);
-            skillCoroutine = null;
         }
+        skillCoroutine = null;
     }
 
 

@@ -120,6 +120,8 @@ public class UpgradeHeroTests : GameTest
 
         Engine.Run(2.3);
         Assert.True(skill.skillButton.interactable);
+        skill.skillType = 4;
+        skill.StartSkill(); // no battle: ends at once
         skill.skillType = 2;
         skill.StartSkill();
         Assert.Equal(2, main.heroSkillEffect);

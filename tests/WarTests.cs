@@ -25,7 +25,7 @@ public class WarTests : GameTest
         Assert.Equal("10", Mp.economyText.text);
         Assert.Equal("20", Mp.selectCityPowText.text);
         Get<WarButton>(15).SelectCity();
-        Assert.Equal("Defeat expected", W.deciderText.text);
+        Assert.Equal("Defeat", W.deciderText.text);
 
         Get<ContinentToggle>(1).ClickContinentToggle(); // toggle off: nothing changes
         Assert.Equal(0, Mp.continent);
@@ -96,9 +96,9 @@ public class WarTests : GameTest
     public void DiamondsEndALongWarUpgradedByItem7()
     {
         Start();
-        Army(0, 8000);
-        Continent(1);
-        Get<WarButton>(4).SelectCity(); // region 20
+        Army(0, 10000);
+        Continent(4);
+        Get<WarButton>(4).SelectCity(); // region 68
         Assert.Equal("3.24", W.technicalPowerText.text);
         M.medal = 100;
         Get<SystemUpgrade>(7).PurchasedItem_Medal();
@@ -125,13 +125,12 @@ public class WarTests : GameTest
     {
         Start();
         Free(96, 101);
-        Mp.region[102].enemyDefensivePow = Mp.region[103].enemyDefensivePow = 20;
         Get<Story>().storyCount = 6;
         Continent(6);
         foreach (int slot in new[] { 6, 7 }) // 102 first: space waits for 103
         {
             Assert.Equal(0, M.space);
-            Army(0, 4);
+            Army(20, 100000);
             Get<WarButton>(slot).SelectCity();
             W.StartWar();
             W.Survive();
@@ -140,6 +139,12 @@ public class WarTests : GameTest
         Assert.Equal(1, M.space);
         Assert.Equal(7, Get<Story>().storyCount); // freeing 103 played the ending
 
+        Free(104, 118);
+        Continent(7);
+        Get<WarButton>(15).SelectCity(); // region 119 frees the last of 104-119
+        W.StartWar();
+        W.Survive();
+        Assert.True(W.goSpace.activeSelf);
         ChangeResource cr = Get<ChangeResource>();
         cr.ChangeSpace();
         Assert.Equal(2, M.space);
@@ -170,36 +175,38 @@ public class WarTests : GameTest
         Mp.region[0].enemyDefensivePow = pr * 1.001;
         W.Expect();
         Assert.False(W.victory);
-        Assert.Equal("Defeat expected", W.deciderText.text);
+        Assert.Equal("Defeat", W.deciderText.text);
     }
 
     [Fact]
     public void SurvivorsFollowTheCurvesAndPromote()
     {
-        // 30 each of types 12, 13, 14, 17 against region 15: ~92% survive, deaths promote.
+        // 30 each of types 12, 13, 14, 17 against region 35: ~91% survive, deaths promote.
         Start();
         foreach (int t in new[] { 12, 13, 14, 17 }) Army(t, 30);
-        Get<WarButton>(15).SelectCity();
+        Continent(2);
+        Get<WarButton>(3).SelectCity();
         W.StartWar();
         W.Survive();
-        double e = Mp.region[15].enemyDefensivePow / W.adjustedAttackerRatio;
+        double e = Mp.region[35].enemyDefensivePow / W.adjustedAttackerRatio;
         Assert.Equal(Math.Sqrt(18000.0 * 18000 - e * e), W.attackerPow, 3);
-        Assert.Equal(new[] { 3, 2, 3, 0, 0, 2 }, W.popDeath[12..18]);
-        Assert.Equal(new[] { 0, 3, 0, 2, 0, 0, 0, 2, 0 }, W.popUpgrade[12..]); // 13->15, 17->19, 14 never
-        Assert.Equal(new[] { 24, 29, 27, 2, 0, 26, 0, 2 }, Saw.soldierPop[12..20]);
+        Assert.Equal(new[] { 2, 3, 2, 0, 0, 3 }, W.popDeath[12..18]);
+        Assert.Equal(new[] { 0, 2, 0, 3, 0, 0, 0, 3, 0 }, W.popUpgrade[12..]); // 13->15, 17->19, 14 never
+        Assert.Equal(new[] { 26, 26, 28, 3, 0, 24, 0, 3 }, Saw.soldierPop[12..20]);
         W.ResultBefore(); Assert.Equal("30", W.afterPop[12].text);
-        W.ResultDeath(); Assert.Equal("3", W.afterPop[12].text);
-        W.ResultUpgrade(); Assert.Equal("3", W.afterPop[13].text);
-        W.ResultAfter(); Assert.Equal("24", W.afterPop[12].text);
+        W.ResultDeath(); Assert.Equal("2", W.afterPop[12].text);
+        W.ResultUpgrade(); Assert.Equal("2", W.afterPop[13].text);
+        W.ResultAfter(); Assert.Equal("26", W.afterPop[12].text);
 
-        // 10 each against region 14: ~67% survive, a third of survivors promote.
+        // 10 each against region 30: ~64% survive, a third of survivors promote.
         Start();
         foreach (int t in new[] { 12, 13, 14, 17 }) Army(t, 10);
+        Continent(1);
         Get<WarButton>(14).SelectCity();
         W.StartWar();
         W.Survive();
         Assert.Equal(new[] { 0, 2, 0, 2, 0, 0, 0, 2, 0 }, W.popUpgrade[12..]);
-        Assert.Equal(new[] { 5, 6, 7, 2, 0, 5, 0, 2 }, Saw.soldierPop[12..20]);
+        Assert.Equal(new[] { 5, 6, 6, 2, 0, 5, 0, 2 }, Saw.soldierPop[12..20]);
     }
 
     [Fact]
