@@ -22,6 +22,10 @@ public class BundleLoad : MonoBehaviour {
         yield return www;
 
         AssetBundle bundle = www.assetBundle;
+        if (bundle == null) {
+            www.Dispose();
+            yield break;
+        }
 
         AssetBundleRequest request = bundle.LoadAssetAsync("AppIcon1" ,typeof(GameObject));
         yield return request;

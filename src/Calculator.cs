@@ -14,16 +14,16 @@ public class Calculator : MonoBehaviour {
                 num_1 = "만"; num_2 = "억"; num_3 = "조"; num_4 = "경"; num_5 = "해"; num_6 = "자"; num_7 = "양"; num_8 = "구"; num_9 = "간"; num_10 = "정"; num_11 = "재"; num_12 = "극";
                 break;
             case E_Country.영어:
-                num_1 = "K"; num_2 = "M"; num_3 = "G"; num_4 = "T"; num_5 = "P"; num_6 = "E"; num_7 = "Z"; num_8 = "Y"; num_10 = "A"; num_11 = "B"; num_12 = "C";
+                num_1 = "K"; num_2 = "M"; num_3 = "G"; num_4 = "T"; num_5 = "P"; num_6 = "E"; num_7 = "Z"; num_8 = "Y"; num_9 = "A"; num_10 = "B"; num_11 = "C"; num_12 = "D";
                 break;
             case E_Country.일본어:
-                num_1 = "万";num_2 = "億";num_3 = "兆";num_4 = "京";num_5 = "垓";num_6 = "秭";num_7 = "A";num_8 = "B";num_10 = "C";num_11 = "D";num_12 = "E";
+                num_1 = "万";num_2 = "億";num_3 = "兆";num_4 = "京";num_5 = "垓";num_6 = "秭";num_7 = "A";num_8 = "B";num_9 = "C";num_10 = "D";num_11 = "E";num_12 = "F";
                 break;
             case E_Country.중국어:
-                num_1 = "万";num_2 = "亿";num_3 = "兆";num_4 = "京";num_5 = "垓";num_6 = "秭";num_7 = "A";num_8 = "B";num_10 = "C";num_11 = "D";num_12 = "E";
+                num_1 = "万";num_2 = "亿";num_3 = "兆";num_4 = "京";num_5 = "垓";num_6 = "秭";num_7 = "A";num_8 = "B";num_9 = "C";num_10 = "D";num_11 = "E";num_12 = "F";
                 break;
             case E_Country.중국어2:
-                num_1 = "萬";num_2 = "億";num_3 = "兆";num_4 = "京";num_5 = "垓";num_6 = "秭";num_7 = "A";num_8 = "B";num_10 = "C";num_11 = "D";num_12 = "E";
+                num_1 = "萬";num_2 = "億";num_3 = "兆";num_4 = "京";num_5 = "垓";num_6 = "秭";num_7 = "A";num_8 = "B";num_9 = "C";num_10 = "D";num_11 = "E";num_12 = "F";
                 break;
         }
         if (Singleton<LanguageMng>.GetInstance.e_country != E_Country.영어)

@@ -95,10 +95,11 @@ public class Factory : MonoBehaviour
                 if(trainingWeapon != null)
                     StopCoroutine(trainingWeapon);
                 // Items still queued in timed mode are credited at once when switching to
-                // continuous mode, so none are lost.
+                // continuous mode, so none are lost, and the queue is emptied so none count twice.
                 saw.soldierPop[weaponType] += waiting;
                 saw.soldierPopText[weaponType].text = saw.soldierPop[weaponType].ToString();
                 main.power += saw.soldierPow[weaponType] * waiting;
+                waiting = 0;
                 trainingProgressBar.value = 0;
                 PlayerPrefs.SetInt("factoryWaiting" + itemNumber, waiting);
                 PlayerPrefs.SetInt("soldierPop" + weaponType, saw.soldierPop[weaponType]);

@@ -42,9 +42,7 @@ public class FactoryAdd : MonoBehaviour
         {
             if (count < 70)
             {
-                // Strict greater-than, while the button enables on gold equal to cost, so an exact
-                // balance enables the button but buys nothing.
-                if (main.gold > cost[count])
+                if (main.gold >= cost[count])
                 {
                     main.gold -= cost[count];
                     count++;

@@ -274,8 +274,7 @@ public class HeroStore : MonoBehaviour
             PlayerPrefs.SetInt("renewalCount", renewalCount);
             PlayerPrefs.SetInt("renewalStartTime", (int)renewalStartTime);
 
-            // This uses whatever renewalCountTime holds from the last timer tick, so the text can
-            // show a stale remainder until the next tick.
+            renewalCountTime = 1800 - main.timeNow + renewalStartTime;
             minute = (int)(renewalCountTime / 60);
             renewalCountTime = renewalCountTime - (minute * 60);
             renewalTimeText.text = renewalCount + s_count + "  " + minute + " : " + (int)renewalCountTime;
@@ -561,8 +560,8 @@ public class HeroStore : MonoBehaviour
     }
 
     /// <summary>
-    /// Buys one level of heroCode at the cost set in OpenPurcahsePopUp. A too-poor player still has
-    /// the popup closed and the hero placed in an empty equip slot.
+    /// Buys one level of heroCode at the cost set in OpenPurcahsePopUp and places the hero in an
+    /// empty equip slot. A too-poor player only has the popup closed.
     /// </summary>
     public void PurchasedHero()
     {
@@ -602,6 +601,7 @@ public class HeroStore : MonoBehaviour
                         heroItem[j].UpdateData();
                     }
                     PlayerPrefs.SetInt("heroLevel" + heroCode.ToString(), hero[heroCode].heroLevel);
+                    EquipHeroConfirm();
                 }
             }
             else if (costType == 2)
@@ -636,10 +636,10 @@ public class HeroStore : MonoBehaviour
                     }
                     
                     PlayerPrefs.SetInt("heroLevel" + heroCode.ToString(), hero[heroCode].heroLevel);
+                    EquipHeroConfirm();
                 }
             }
             popUp.gameObject.SetActive(false);
-            EquipHeroConfirm();
         }
     }
 

@@ -221,13 +221,13 @@ public class ItemUpgrade : MonoBehaviour
         {
             if (cost10 != 0)
             {
-                if (main.gold > cost10) { purchasedButton10.interactable = true; }
+                if (main.gold >= cost10) { purchasedButton10.interactable = true; }
                 else { purchasedButton10.interactable = false; }
             }
 
             if (cost20 != 0)
             {
-                if (main.gold > cost20) { purchasedButton20.interactable = true; }
+                if (main.gold >= cost20) { purchasedButton20.interactable = true; }
                 else { purchasedButton20.interactable = false; }
             }
         }

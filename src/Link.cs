@@ -24,8 +24,8 @@ public class Link : MonoBehaviour
     }
 
     /// <summary>
-    /// Fetches the promoted game's name and store path. On any request error, a fixed name and
-    /// store page are used instead.
+    /// Fetches the promoted game's name and store path. On a request error or a reply that is not
+    /// JSON, a fixed name and store page are used instead.
     /// </summary>
     IEnumerator GameData()
     {
@@ -34,9 +34,9 @@ public class Link : MonoBehaviour
         WWW www = new WWW(url);
         yield return www;
 
-        if (www.error == null)
+        JSONObject json = www.error == null ? JSONObject.Parse(www.text) : null;
+        if (json != null)
         {
-            JSONObject json = JSONObject.Parse(www.text);
             string gamename = json.GetString("GameName");
             GameNameTx.text = gamename;
             gameURL = "market://" + json.GetString("GameLink");

@@ -85,7 +85,7 @@ public class Option : MonoBehaviour {
 		else if (LanguageMng.GetInstance.e_country == E_Country.중국어 || LanguageMng.GetInstance.e_country == E_Country.중국어2)
 			Application.OpenURL("https://www.studio-page.example/ch");
 		else
-			Application.OpenURL(" https://www.studio-page.example/global/");
+			Application.OpenURL("https://www.studio-page.example/global/");
 	}
 
 	public void Review() {

@@ -141,6 +141,7 @@ public class PremiumItem : MonoBehaviour
 				if (flag2)
 				{
 					this.buff = false;
+					break;
 				}
 			}
 			yield return new WaitForSeconds(1f);
@@ -178,6 +179,7 @@ public class PremiumItem : MonoBehaviour
 				if (flag2)
 				{
 					this.buff = false;
+					break;
 				}
 			}
 			yield return new WaitForSeconds(1f);
@@ -206,6 +208,7 @@ public class PremiumItem : MonoBehaviour
 				if (flag2)
 				{
 					this.buff = false;
+					break;
 				}
 			}
 			else

@@ -289,8 +289,6 @@ public class SaveLoadRebirth : MonoBehaviour
             f.StopTrainingWeapon();
             if (main.space > 0)
             {
-                // 대기분은 연속 생산으로 바뀔 때 이미 병력에 더해졌으므로 다시 더하지 않는다
-                f.waiting = 0;
                 f.StartTrainingSpaceWeapon();
             }
             else

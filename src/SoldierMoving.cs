@@ -20,7 +20,7 @@ public class SoldierMoving : MonoBehaviour
 
     public void StartMoving()
     {
-        StopCoroutine(Moving());
+        StopAllCoroutines();
         StartCoroutine(Moving());
     }
 

@@ -525,7 +525,7 @@ public class War : MonoBehaviour
         warOver = 0;
         PlayerPrefs.SetInt("warOver", warOver);
         map.region[region].independence = victory;
-        achieve.independenceCity++;
+        if (victory) achieve.independenceCity++;
         achieve.UpdateIndependence();
         map.SelectContinent();
 

@@ -90,7 +90,7 @@ public class WarScene : MonoBehaviour
         }
 
         // Bands follow War's region numbering, e.g. 96–103 gets bg[1] and 104–111 gets bg[2].
-        if (region < 16)
+        if (region < 96)
         {
             background.sprite = bg[0];
         }
@@ -266,6 +266,7 @@ public class WarScene : MonoBehaviour
             if (attackerPow < 0)
             {
                 attackerPow = 0;
+                attackerAdjPow = 0;
                 tank_obj.gameObject.SetActive(false);
                 flight_obj.gameObject.SetActive(false);
                 battleShip_obj.gameObject.SetActive(false);

@@ -110,6 +110,14 @@ public class androidPluginManager : CloudStoreInterface
                 ((PlayGamesPlatform)Social.Active).SavedGame.ReadBinaryData(game, SavedGameLoaded);
             }
         }
+        else if (mSaving)
+        {
+            SavedGameWritten(status, game);
+        }
+        else
+        {
+            SavedGameLoaded(status, null);
+        }
     }
 
     public void SavedGameLoaded(SavedGame.SavedGameRequestStatus status, byte[] data)

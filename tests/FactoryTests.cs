@@ -67,7 +67,8 @@ public class FactoryTests : GameTest
         f.PurchasedItem(); f.PurchasedItem();
         M.space = 1; PlayerPrefs.SetInt("space", 1);   // as War.ChangeNorthPole does
         f.StartTrainingSpaceWeapon();
-        Assert.Equal(2, Pop[14]);   // the queued two are credited
+        f.StartTrainingSpaceWeapon();
+        Assert.Equal((2, 0), (Pop[14], PlayerPrefs.GetInt("factoryWaiting0")));   // the queued two are credited once
         Assert.True(f.autoImage.activeSelf);
         Assert.False(f.trainingButton.interactable);
         Assert.False(f.weaponImage[0].gameObject.activeSelf);

@@ -17,6 +17,7 @@ public class LanguageTests : GameTest
         Assert.Equal(E_Country.영어, Singleton<LanguageMng>.GetInstance.e_country);
         Assert.Equal("12K", Get<Calculator>().ChangeNumber(12345));
         Assert.Equal("1.5M", Get<Calculator>().ChangeNumber(1500000));
+        Assert.Equal("1A", Get<Calculator>().ChangeNumber(1e27));   // the ninth step has its own suffix
     }
 
     [Fact]

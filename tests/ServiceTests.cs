@@ -92,6 +92,20 @@ public class ServiceTests : GameTest
         Assert.Equal(1224, main.gold);
         Assert.Equal(1, Get<ItemUpgrade>(0).count);
         Assert.Equal(1, PlayerPrefs.GetInt("itemUpgradeCount0"));
+
+        // the service fails to open the save (sign-in still pending): the game says so and goes on
+        var timeout = GooglePlayGames.BasicApi.SavedGame.SavedGameRequestStatus.TimeoutError;
+        apm.okButton.gameObject.SetActive(false);
+        double t = main.timeNow;
+        main.StopDisplay();   // as GameDataLoad does before opening
+        apm.SavedGameOpened(timeout, null);
+        Assert.Equal("Load Fail", apm.saveLoadText.text);
+        Assert.True(apm.okButton.gameObject.activeSelf);
+        Engine.Run(1.2);
+        Assert.True(main.timeNow > t);
+        apm.GameDataSave();
+        apm.SavedGameOpened(timeout, null);
+        Assert.Equal("Save Fail", apm.saveLoadText.text);
     }
 
     [Fact]
@@ -184,7 +198,7 @@ public class ServiceTests : GameTest
     [Fact]
     public void PromotedGameFallsBackWhenTheServerIsDown()
     {
-        Start("en-US", 0.5);
+        Assert.DoesNotContain("Exception", Output(() => Start("en-US", 0.5)));   // the missing icon bundle too
         Assert.Equal("공성전 : 우당탕탕 용병단", Get<Link>().GameNameTx.text);
         Assert.Contains("OpenURL: market://details?id=com.Minono.Castle", Output(Get<Link>().ClickButton));
     }

@@ -106,6 +106,11 @@ public class UpgradeHeroTests : GameTest
         Hero hero = hs.hero[code];
         hero.skillCoolTime[1] = 1;
         int price = (int)hero.heroDiaPrice;
+        main.diamond = price - 1;
+        item.PurchasedHero_Dia();
+        hs.PurchasedHero();   // too poor: the hero is neither bought nor equipped
+        Assert.Equal((0, -1), (hero.heroLevel, Get<EquipHero>(0).heroCode));
+        main.diamond = 99;
         item.PurchasedHero_Dia();
         Assert.True(hs.purchasePopUp.activeSelf);
         hs.PurchasedHero();

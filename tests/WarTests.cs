@@ -90,6 +90,21 @@ public class WarTests : GameTest
         Assert.Equal("4", W.afterPop[0].text);
         Assert.True(ws.resultButton.activeSelf);
         Assert.Equal("Victory", ws.resultText.text);
+
+        // a lost battle on the second continent: the first band's background, a beaten side's
+        // power stops at 0, and no freed city is counted
+        Free(1, 15);
+        Continent(1);
+        Get<WarButton>(0).SelectCity();
+        W.StartWar();
+        ws.StartWar();
+        Assert.Same(ws.bg[0], ws.background.sprite);
+        for (int i = 0; i < 100 && W.attackerPow > -5; i++) Engine.Run(0.1);
+        Assert.Equal("0", ws.attackerAdjPowText.text);
+        for (int i = 0; i < 100 && W.warOver == 1; i++) Engine.Run(0.1);
+        Assert.Equal("Defeat", W.victoryText.text);
+        Assert.False(Mp.region[16].independence);
+        Assert.Equal(1, Get<Achieve>().independenceCity);
     }
 
     [Fact]

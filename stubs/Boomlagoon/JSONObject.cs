@@ -9,7 +9,12 @@ namespace Boomlagoon.JSON
 
         JSONObject(JsonElement root) { this.root = root; }
 
-        public static JSONObject Parse(string text) { return new JSONObject(JsonDocument.Parse(text).RootElement); }
+        // 원래 라이브러리처럼 JSON이 아닌 글에는 null을 준다.
+        public static JSONObject Parse(string text)
+        {
+            try { return new JSONObject(JsonDocument.Parse(text).RootElement); }
+            catch (JsonException) { return null; }
+        }
 
         public string GetString(string key) { return root.TryGetProperty(key, out JsonElement v) ? v.GetString() : null; }
     }
