@@ -40,21 +40,20 @@ public class PremiumItem : MonoBehaviour
 	/// </summary>
 	public void RestartSkill()
 	{
-		this.buff = true;
-		bool flag = this.count > 0;
-		if (flag)
+		buff = true;
+		if (count > 0)
 		{
-			this.buffImage.SetActive(true);
-			switch (this.itemNumber)
+			buffImage.SetActive(true);
+			switch (itemNumber)
 			{
 			case 0:
-				base.StartCoroutine(this.PremiumItem0());
+				StartCoroutine(PremiumItem0());
 				break;
 			case 1:
-				base.StartCoroutine(this.PremiumItem1());
+				StartCoroutine(PremiumItem1());
 				break;
 			case 2:
-				base.StartCoroutine(this.PremiumItem2());
+				StartCoroutine(PremiumItem2());
 				break;
 			}
 		}
@@ -64,42 +63,38 @@ public class PremiumItem : MonoBehaviour
 	{
 		// Diamonds are spent and saved even when a coroutine is already running; extra purchases
 		// only lengthen the stack.
-		bool flag = this.main.diamond >= this.cost;
-		if (flag)
+		if (main.diamond >= cost)
 		{
-			this.main.diamond -= this.cost;
-			PlayerPrefs.SetInt("diamond", this.main.diamond);
+			main.diamond -= cost;
+			PlayerPrefs.SetInt("diamond", main.diamond);
 			// A negative saved count is reset so a new purchase always yields exactly one period.
-			bool flag2 = this.count < 0;
-			if (flag2)
+			if (count < 0)
 			{
-				this.count = 1;
+				count = 1;
 			}
 			else
 			{
-				this.count++;
+				count++;
 			}
-			PlayerPrefs.SetInt("premiumItemCount" + this.itemNumber, this.count);
-		    this.buff = true;
-            bool flag3 = this.count == 1;
-			if (flag3)
+			PlayerPrefs.SetInt("premiumItemCount" + itemNumber, count);
+			buff = true;
+			if (count == 1)
 			{
-				this.buffImage.SetActive(true);
+				buffImage.SetActive(true);
 				// Start time is stored as whole seconds from a fixed epoch so it fits
 				// PlayerPrefs.SetInt and survives restarts.
-				TimeSpan timeSpan = UnbiasedTime.Instance.Now() - new DateTime(2016, 5, 1, 9, 0, 0, UnbiasedTime.Instance.Now().Kind);
-				this.startBuffTime = timeSpan.TotalSeconds;
-				PlayerPrefs.SetInt("premiumItemStartBuffTime" + this.itemNumber, (int)this.startBuffTime);
-				switch (this.itemNumber)
+				startBuffTime = (UnbiasedTime.Instance.Now() - new DateTime(2016, 5, 1, 9, 0, 0, UnbiasedTime.Instance.Now().Kind)).TotalSeconds;
+				PlayerPrefs.SetInt("premiumItemStartBuffTime" + itemNumber, (int)startBuffTime);
+				switch (itemNumber)
 				{
 				case 0:
-					base.StartCoroutine(this.PremiumItem0());
+					StartCoroutine(PremiumItem0());
 					break;
 				case 1:
-					base.StartCoroutine(this.PremiumItem1());
+					StartCoroutine(PremiumItem1());
 					break;
 				case 2:
-					base.StartCoroutine(this.PremiumItem2());
+					StartCoroutine(PremiumItem2());
 					break;
 				}
 			}
@@ -108,7 +103,7 @@ public class PremiumItem : MonoBehaviour
 
 	private IEnumerator PremiumItem0()
 	{
-		this.buffImage.SetActive(true);
+		buffImage.SetActive(true);
 
 		// Skill cost is halved once on entry and doubled once on exit, so only one coroutine per
 		// item may run at a time.
@@ -120,27 +115,25 @@ public class PremiumItem : MonoBehaviour
 			factoryAdd[j].UpdateItemEffect();
 		}
 
-		while (this.buff)
+		while (buff)
 		{
 			// Seconds left in the current period; it goes negative once main.timeNow passes
 			// startBuffTime + buffTime.
-			this.buffCountTime = this.buffTime - this.main.timeNow + this.startBuffTime;
+			buffCountTime = buffTime - main.timeNow + startBuffTime;
 			// Shown minutes include queued periods, e.g. buffTime 1800, count 3, 600 s left gives
 			// (3600+600)/60 = 70.
-			this.buffCountTimeText.text = (int)((this.buffTime * (double)(this.count - 1) + this.buffCountTime) / 60.0) + "분";
-			bool flag = this.buffCountTime < 0.0;
-			if (flag)
+			buffCountTimeText.text = (int)((buffTime * (count - 1) + buffCountTime) / 60.0) + "분";
+			if (buffCountTime < 0.0)
 			{
-				this.count--;
-				PlayerPrefs.SetInt("premiumItemCount" + this.itemNumber, this.count);
+				count--;
+				PlayerPrefs.SetInt("premiumItemCount" + itemNumber, count);
 				// Advancing by buffTime instead of resetting to now keeps the next period aligned,
 				// so offline time is consumed period by period.
-				this.startBuffTime += this.buffTime;
-				PlayerPrefs.SetInt("premiumItemStartBuffTime" + this.itemNumber, (int)this.startBuffTime);
-				bool flag2 = this.count <= 0;
-				if (flag2)
+				startBuffTime += buffTime;
+				PlayerPrefs.SetInt("premiumItemStartBuffTime" + itemNumber, (int)startBuffTime);
+				if (count <= 0)
 				{
-					this.buff = false;
+					buff = false;
 					break;
 				}
 			}
@@ -154,60 +147,54 @@ public class PremiumItem : MonoBehaviour
 			factoryAdd[i].heroSkillEffect *= 2f;
 			factoryAdd[i].UpdateItemEffect();
 		}
-		this.buffImage.SetActive(false);
-		yield break;
+		buffImage.SetActive(false);
 	}
 
 	private IEnumerator PremiumItem1()
 	{
-		this.buffImage.SetActive(true);
+		buffImage.SetActive(true);
 
-		this.main.heroSkillEffect = this.main.heroSkillEffect * 2.0;
-		this.main.AutoGoldCalculator_SystemHero();
-		while (this.buff)
+		main.heroSkillEffect *= 2.0;
+		main.AutoGoldCalculator_SystemHero();
+		while (buff)
 		{
-			this.buffCountTime = this.buffTime - this.main.timeNow + this.startBuffTime;
-			this.buffCountTimeText.text = (int)((this.buffTime * (double)(this.count - 1) + this.buffCountTime) / 60.0) + "분";
-			bool flag = this.buffCountTime < 0.0;
-			if (flag)
+			buffCountTime = buffTime - main.timeNow + startBuffTime;
+			buffCountTimeText.text = (int)((buffTime * (count - 1) + buffCountTime) / 60.0) + "분";
+			if (buffCountTime < 0.0)
 			{
-				this.count--;
-				PlayerPrefs.SetInt("premiumItemCount" + this.itemNumber, this.count);
-				this.startBuffTime += this.buffTime;
-				PlayerPrefs.SetInt("premiumItemStartBuffTime" + this.itemNumber, (int)this.startBuffTime);
-				bool flag2 = this.count <= 0;
-				if (flag2)
+				count--;
+				PlayerPrefs.SetInt("premiumItemCount" + itemNumber, count);
+				startBuffTime += buffTime;
+				PlayerPrefs.SetInt("premiumItemStartBuffTime" + itemNumber, (int)startBuffTime);
+				if (count <= 0)
 				{
-					this.buff = false;
+					buff = false;
 					break;
 				}
 			}
 			yield return new WaitForSeconds(1f);
 		}
-		this.main.heroSkillEffect = this.main.heroSkillEffect * 0.5;
-		this.main.AutoGoldCalculator_SystemHero();
-		this.buffImage.SetActive(false);
-		yield break;
+		main.heroSkillEffect *= 0.5;
+		main.AutoGoldCalculator_SystemHero();
+		buffImage.SetActive(false);
 	}
 	private IEnumerator PremiumItem2()
 	{
-		this.buffImage.SetActive(true);
-		while (this.buff)
+		buffImage.SetActive(true);
+		while (buff)
 		{
 
-			this.buffCountTime = this.buffTime - this.main.timeNow + this.startBuffTime;
-			this.buffCountTimeText.text = (int)((this.buffTime * (double)(this.count - 1) + this.buffCountTime) / 60.0) + "분";
-			bool flag = this.buffCountTime < 0.0;
-			if (flag)
+			buffCountTime = buffTime - main.timeNow + startBuffTime;
+			buffCountTimeText.text = (int)((buffTime * (count - 1) + buffCountTime) / 60.0) + "분";
+			if (buffCountTime < 0.0)
 			{
-				this.count--;
-				PlayerPrefs.SetInt("premiumItemCount" + this.itemNumber, this.count);
-				this.startBuffTime += this.buffTime;
-				PlayerPrefs.SetInt("premiumItemStartBuffTime" + this.itemNumber, (int)this.startBuffTime);
-				bool flag2 = this.count <= 0;
-				if (flag2)
+				count--;
+				PlayerPrefs.SetInt("premiumItemCount" + itemNumber, count);
+				startBuffTime += buffTime;
+				PlayerPrefs.SetInt("premiumItemStartBuffTime" + itemNumber, (int)startBuffTime);
+				if (count <= 0)
 				{
-					this.buff = false;
+					buff = false;
 					break;
 				}
 			}
@@ -215,16 +202,14 @@ public class PremiumItem : MonoBehaviour
 			{
 				for (int j = 0; j < 3; j++)
 				{
-					bool flag3 = this.bar[j].count > 0;
-					if (flag3)
+					if (bar[j].count > 0)
 					{
 						// Adds 0.4 every 0.2 s, i.e. 2 training points per second, to each
 						// barracks that has soldiers.
-						this.bar[j].trainingPoint += 0.4f;
-						bool flag4 = this.bar[j].trainingPoint >= this.bar[j].trainingPoint_Max;
-						if (flag4)
+						bar[j].trainingPoint += 0.4f;
+						if (bar[j].trainingPoint >= bar[j].trainingPoint_Max)
 						{
-							this.bar[j].TrainingSoldier();
+							bar[j].TrainingSoldier();
 						}
 					}
 				}
@@ -232,7 +217,6 @@ public class PremiumItem : MonoBehaviour
 			yield return new WaitForSeconds(0.2f);
 		}
 
-		this.buffImage.SetActive(false);
-		yield break;
+		buffImage.SetActive(false);
 	}
 }
