@@ -34,8 +34,7 @@ public class EquipHero : MonoBehaviour {
 
     public void Equip()
     {
-        int tmp = heroStore.hero[heroCode].heroAbilityCode.Length;
-        for (int i = 0; i < tmp; i++)
+        for (int i = 0; i < heroStore.hero[heroCode].heroAbilityCode.Length; i++)
         {
             if (heroStore.hero[heroCode].heroAbilityCode[i] == 0)
             {
@@ -64,8 +63,7 @@ public class EquipHero : MonoBehaviour {
 
     public void Unequip()
     {
-        int tmp = heroStore.hero[heroCode].heroAbilityCode.Length;
-        for (int i = 0; i < tmp; i++)
+        for (int i = 0; i < heroStore.hero[heroCode].heroAbilityCode.Length; i++)
         {
             if (heroStore.hero[heroCode].heroAbilityCode[i] == 0)
             {

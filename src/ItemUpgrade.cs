@@ -65,7 +65,7 @@ public class ItemUpgrade : MonoBehaviour
                 // The level is saved under a per-item key, so itemNumber must be unique among item
                 // slots.
                 PlayerPrefs.SetInt("itemUpgradeCount" + itemNumber, count);
-                effectText.text = " + " + (effectPerLevel * (double)count * 100).ToString() + "%";
+                effectText.text = " + " + (effectPerLevel * count * 100).ToString() + "%";
 
                 UpdateEffect();
                 nih.CheckMinCost();
@@ -124,7 +124,7 @@ public class ItemUpgrade : MonoBehaviour
                 main.gold -= cost10;
                 count += 10;
                 PlayerPrefs.SetInt("itemUpgradeCount" + itemNumber, count);
-                effectText.text = " + " + (effectPerLevel * (double)count * 100).ToString() + "%";
+                effectText.text = " + " + (effectPerLevel * count * 100).ToString() + "%";
                 UpdateEffect();
                 nih.CheckMinCost();
                 main.goldDisplay.text = calculator.ChangeNumber(main.gold);
@@ -145,7 +145,7 @@ public class ItemUpgrade : MonoBehaviour
                 main.gold -= cost20;
                 count += 20;
                 PlayerPrefs.SetInt("itemUpgradeCount" + itemNumber, count);
-                effectText.text = " + " + (effectPerLevel * (double)count * 100).ToString() + "%";
+                effectText.text = " + " + (effectPerLevel * count * 100).ToString() + "%";
 
                 UpdateEffect();
                 nih.CheckMinCost();
@@ -163,7 +163,7 @@ public class ItemUpgrade : MonoBehaviour
         if (count < maxCount)
         {
             countText.text = " Lv. " + count;
-            increaseEffectText.text = "+ " + (effectPerLevel * (double)100).ToString() + "%";
+            increaseEffectText.text = "+ " + (effectPerLevel * 100).ToString() + "%";
             costText.text = calculator.ChangeNumber(cost[count]);
         }
         else
@@ -172,7 +172,7 @@ public class ItemUpgrade : MonoBehaviour
             countText.text = "MAX";
             costText.text = "MAX";
         }
-        effectText.text = " + " + (effectPerLevel * (double)count * 100).ToString() + "%";
+        effectText.text = " + " + (effectPerLevel * count * 100).ToString() + "%";
 
         // Items 5 and 6 get a linear effect. All other items compound once per block of 100
         // levels.
@@ -196,7 +196,7 @@ public class ItemUpgrade : MonoBehaviour
                 }
             }
         }
-        else { war.itemEffect[itemNumber] = effectPerLevel * (double)count; }
+        else { war.itemEffect[itemNumber] = effectPerLevel * count; }
     }
 
 
@@ -283,15 +283,13 @@ public class ItemUpgrade : MonoBehaviour
     /// </summary>
     void CalculatePurchase1020()
     {
-        int tmpValue = maxCount - 9;
-        if (count < tmpValue)
+        if (count < maxCount - 9)
         {
             cost10 = 0;
             for (int i = 0; i < 10; i++) { cost10 += cost[count + i]; }
             costText10.text = calculator.ChangeNumber(cost10);
 
-            tmpValue = maxCount - 19;
-            if (count < tmpValue)
+            if (count < maxCount - 19)
             {
                 cost20 = cost10;
                 for (int i = 10; i < 20; i++) { cost20 += cost[count + i]; }

@@ -169,7 +169,7 @@ public class ItemUpgradeBarracks : MonoBehaviour
         // gives rate 2.
         if (itemNumber == 0)
         {
-            effectText.text = " + " + (0.5 * (double)count) + "%";
+            effectText.text = " + " + (0.5 * count) + "%";
             increaseEffectText.text = "+ 0.5%";
             for (int i = 0; i < 3; i++)
             {
@@ -179,9 +179,9 @@ public class ItemUpgradeBarracks : MonoBehaviour
         }
         else
         {
-            effectText.text = " + " + (0.25 * (double)count) + " / " + (0.33 * (double)count) + "%";
+            effectText.text = " + " + (0.25 * count) + " / " + (0.33 * count) + "%";
             increaseEffectText.text = "+ 0.25/0.33%";
-            for (int i = 0; i < 3; i++) { bar[i].rate = bar[i].baseRate * (float)count; }
+            for (int i = 0; i < 3; i++) { bar[i].rate = bar[i].baseRate * count; }
         }
 
         // Cost and level labels are only read below the cap. At the cap they show MAX.
@@ -278,15 +278,13 @@ public class ItemUpgradeBarracks : MonoBehaviour
     /// </summary>
     void CalculatePurchase1020()
     {
-        int temp = maxCount - 9;
-        if (count < temp)
+        if (count < maxCount - 9)
         {
             cost10 = 0;
             for (int i = 0; i < 10; i++) { cost10 += cost[count + i]; }
             costText10.text = calculator.ChangeNumber(cost10);
 
-            temp = maxCount - 19;
-            if (count < temp)
+            if (count < maxCount - 19)
             {
                 cost20 = cost10;
                 for (int i = 10; i < 20; i++) { cost20 += cost[count + i]; }

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// 지원 언어. 순서가 중요하다: Main.NextApps는 한국어를 0으로 본다.
+/// 지원 언어.
 /// </summary>
 public enum E_Country
 {

@@ -123,7 +123,7 @@ public class Main : MonoBehaviour
         power = 0;
         for (int i = 0; i < 21; i++)
         {
-            power = power + ((double)saw.soldierPop[i] * (double)saw.soldierPow[i]);
+            power = power + ((double)saw.soldierPop[i] * saw.soldierPow[i]);
             saw.soldierPopText[i].text = (saw.soldierPop[i]).ToString();
         }
         powerDisplay.text = calculator.ChangeNumber(power);
@@ -275,9 +275,8 @@ public class Main : MonoBehaviour
 
     public void NextApps()
     {
-        // Enum value 0 takes the permission path. Every other language opens the Tapjoy offer
-        // wall.
-        if ((int)LanguageMng.GetInstance.e_country == 0)
+        // Korean takes the permission path. Every other language opens the Tapjoy offer wall.
+        if (LanguageMng.GetInstance.e_country == E_Country.한국어)
         {
             PlayerPrefs.SetInt("diamond", diamond);
             permission.CheckPermissions(); 

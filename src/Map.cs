@@ -369,14 +369,14 @@ public class Map : MonoBehaviour {
 		war.enemyDefensivePow = enemyDefensivePow[regionNumber];	// 방어력
 
 		// 국가 정보
-		selectCityLand.sprite = land[(int)(regionNumber / (double)2)].sprite;
+		selectCityLand.sprite = land[regionNumber / 2].sprite;
 
 		if (continent < 7) {
 			economyText.text = cal.ChangeNumber(region[continent*16+regionNumber].economy);
 
-			selectCityFlag.sprite = flag[(int)(regionNumber / (double)2)].sprite;
-			resultCityFlag.sprite = flag[(int)(regionNumber / (double)2)].sprite;
-			duringCityFlag.sprite = flag[(int)(regionNumber / (double)2)].sprite;
+			selectCityFlag.sprite = flag[regionNumber / 2].sprite;
+			resultCityFlag.sprite = flag[regionNumber / 2].sprite;
+			duringCityFlag.sprite = flag[regionNumber / 2].sprite;
 
 			selectCityFlag.gameObject.SetActive(true);
 			resultCityFlag.gameObject.SetActive(true);
@@ -392,10 +392,10 @@ public class Map : MonoBehaviour {
 	}
 
 	public void SetActiveDuringWarInfo() {
-		duringCityLand.sprite = land[(int)(regionNumber / (double)2)].sprite;
+		duringCityLand.sprite = land[regionNumber / 2].sprite;
 
 		if (continent < 7) {
-			duringCityFlag.sprite = flag[(int)(regionNumber / (double)2)].sprite;
+			duringCityFlag.sprite = flag[regionNumber / 2].sprite;
 			duringCityFlag.gameObject.SetActive(true);
 		} else {
 			duringCityFlag.gameObject.SetActive(false);
@@ -405,10 +405,10 @@ public class Map : MonoBehaviour {
 	public void SetActiveResultInfo() {
 		resultCityNameText.text = regionNameText[regionNumber].text;
 
-		resultCityLand.sprite = land[(int)(regionNumber / (double)2)].sprite;
+		resultCityLand.sprite = land[regionNumber / 2].sprite;
 
 		if (continent < 7) {
-			resultCityFlag.sprite = flag[(int)(regionNumber / (double)2)].sprite;
+			resultCityFlag.sprite = flag[regionNumber / 2].sprite;
 			resultCityFlag.gameObject.SetActive(true);
 		} else
 			resultCityFlag.gameObject.SetActive(false);

@@ -12,6 +12,6 @@ public class Purchase : MonoBehaviour
 	/// </summary>
 	public void IAPPurchase()
 	{
-		this.asiap.purchase(this.productId);
+		asiap.purchase(productId);
 	}
 }

@@ -7,7 +7,6 @@ public class Random : MonoBehaviour
 	public int RandomNumber()
 	{
 		// Upper bound is exclusive, so results run from 0 to 9999.
-		int MainRandom = UnityEngine.Random.Range(0, 10000);
-		return MainRandom;
+		return UnityEngine.Random.Range(0, 10000);
 	}
 }

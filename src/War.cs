@@ -209,7 +209,7 @@ public class War : MonoBehaviour
 
         for (int i = 0; i < 21; i++)
         {
-            playerBasePow += (double)popBefore[i] * (double)saw.soldierPow[i];
+            playerBasePow += (double)popBefore[i] * saw.soldierPow[i];
         }
     }
 
@@ -396,7 +396,7 @@ public class War : MonoBehaviour
         // total surviving power stays near attackerPow.
         for (int i = 20; i >= 0; i--)   //승리/패배 결과별 인구수 계산 / 최강유닛 -> 최약유닛
         {
-            popAfter[i] = (int)((float)popBefore[i] * survivalRate + 0.6f);
+            popAfter[i] = (int)(popBefore[i] * survivalRate + 0.6f);
             if (popAfter[i] < 0)
             {
                 popAfter[i] = 0;
@@ -409,14 +409,14 @@ public class War : MonoBehaviour
 
 
             double tempRemainPow = remainPow; // 생존율 계산을 위한 변수
-            remainPow -= (double)saw.soldierPow[i] * (double)popBefore[i];          
+            remainPow -= (double)saw.soldierPow[i] * popBefore[i];          
 
             //다음을 위해 마지막 생존율과 인구수를 보존.
             if (i != 0)
             {
                 // Example: with a target of 50 out of 100, type 20 with 2 units of power 30 keeps
                 // 1. That leaves 20 of power over the remaining 40, so the rate stays 0.5.
-                survivalRate = ((float)((float)survivalRate * (float)tempRemainPow) - (float)popAfter[i] * (float)saw.soldierPow[i]) / (float)remainPow;
+                survivalRate = (survivalRate * (float)tempRemainPow - (float)popAfter[i] * saw.soldierPow[i]) / (float)remainPow;
             }
         }
 
@@ -436,7 +436,7 @@ public class War : MonoBehaviour
                 // At 75% survival or more, as many survivors promote as died: 30 before and 24
                 // after gives 6. Below that, a third of survivors promote: 30 before and 12 after
                 // gives 4.
-                if ((float)popAfter[i] / (float)popBefore[i] >= 0.75f)
+                if ((float)popAfter[i] / popBefore[i] >= 0.75f)
                 {
                     if (i == 17 || i == 13)
                     {
