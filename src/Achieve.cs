@@ -282,14 +282,14 @@ public class Achieve : MonoBehaviour
     {
         if (continentCount < 14)
         {
-            bool flag = true;
+            bool allIndependent = true;
             if (continentCount < 6)
             {
                 for (int i = continentCount * 16; i < 16 * (continentCount + 1); i++)
                 {
                     if (!map.region[i].independence)
                     {
-                        flag = false;
+                        allIndependent = false;
                     }
                 }
             }
@@ -299,7 +299,7 @@ public class Achieve : MonoBehaviour
                 {
                     if (!map.region[i].independence)
                     {
-                        flag = false;
+                        allIndependent = false;
                     }
                 }
             }
@@ -309,11 +309,11 @@ public class Achieve : MonoBehaviour
                 {
                     if (!map.region[i].independence)
                     {
-                        flag = false;
+                        allIndependent = false;
                     }
                 }
             }
-            if (flag)
+            if (allIndependent)
             {
                 // UpdateAchieve below recomputes continentAchieve from continentCount, so this
                 // increment and the count increment must stay in step.
@@ -358,14 +358,14 @@ public class Achieve : MonoBehaviour
         if (continentCount < 14)
         {
             achieveText[5].text = continentText[continentCount];
-            bool flag = true;
+            bool allIndependent = true;
             if (continentCount < 6)
             {
                 for (int i = continentCount * 16; i < 16 * (continentCount + 1); i++)
                 {
                     if (!map.region[i].independence)
                     {
-                        flag = false;
+                        allIndependent = false;
                     }
                 }
             }
@@ -375,7 +375,7 @@ public class Achieve : MonoBehaviour
                 {
                     if (!map.region[i].independence)
                     {
-                        flag = false;
+                        allIndependent = false;
                     }
                 }
             }
@@ -385,11 +385,11 @@ public class Achieve : MonoBehaviour
                 {
                     if (!map.region[i].independence)
                     {
-                        flag = false;
+                        allIndependent = false;
                     }
                 }
             }
-            if (flag)
+            if (allIndependent)
             {
                 newIcon.gameObject.SetActive(true);
                 achieveButton[6].interactable = true;

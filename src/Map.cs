@@ -334,14 +334,14 @@ public class Map : MonoBehaviour {
 	}
 
 	public void ClickWarScene() {
-		TimeSpan now2 = UnbiasedTime.Instance.Now() - new DateTime(2016, 5, 1, 9, 0, 0, UnbiasedTime.Instance.Now().Kind);	// 초 연산 이유 : 기기에 저장된 시간 오류로 인해
+		TimeSpan now = UnbiasedTime.Instance.Now() - new DateTime(2016, 5, 1, 9, 0, 0, UnbiasedTime.Instance.Now().Kind);	// 초 연산 이유 : 기기에 저장된 시간 오류로 인해
 
 		if (main.warOver) {
 			war.Survive();
 		} else {
 			// Battle receives the seconds elapsed since the battle began. startBattleTime must be
 			// counted from the same fixed reference time.
-			war.Battle((int)now2.TotalSeconds - (int)main.startBattleTime);
+			war.Battle((int)now.TotalSeconds - (int)main.startBattleTime);
 		}
 	}
 
